@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
 namespace ValdaDor.ArrayUtils
@@ -736,6 +737,8 @@ namespace ValdaDor.ArrayUtils
                 throw new ArgumentException("数组列表不能为空");
             }
 
+            ThrowIfNull(arrays[0], "arrays[0]");
+
             // 检查第一个数组的维度
             int rank = arrays[0].Rank;
             if (axis < 0 || axis >= rank)
@@ -1162,7 +1165,7 @@ namespace ValdaDor.ArrayUtils
             ThrowIfNull(src, nameof(src));
 
             // 获取元素大小
-            int elementSize = Marshal.SizeOf<T>();
+            int elementSize = Unsafe.SizeOf<T>();
             int totalLength = GetLength(src);
 
             // 创建字节数组
@@ -1171,7 +1174,7 @@ namespace ValdaDor.ArrayUtils
             // 如果是线性数组，直接复制
             if (src is T[] linearArray)
             {
-                Buffer.BlockCopy(linearArray, 0, bytes, 0, bytes.Length);
+                MemoryMarshal.AsBytes(linearArray.AsSpan()).CopyTo(bytes);
             }
             else
             {
@@ -1218,7 +1221,7 @@ namespace ValdaDor.ArrayUtils
             }
 
             // 计算预期的字节数
-            int elementSize = Marshal.SizeOf<T>();
+            int elementSize = Unsafe.SizeOf<T>();
             int totalElements = 1;
             for (int i = 0; i < shape.Length; i++)
             {
@@ -1238,7 +1241,7 @@ namespace ValdaDor.ArrayUtils
             // 如果是线性数组，直接复制
             if (result is T[] linearArray)
             {
-                Buffer.BlockCopy(bytes, 0, linearArray, 0, bytes.Length);
+                bytes.AsSpan().CopyTo(MemoryMarshal.AsBytes(linearArray.AsSpan()));
             }
             else
             {
@@ -1446,19 +1449,9 @@ namespace ValdaDor.ArrayUtils
         /// <returns>包含值数据的字节数组</returns>
         private static byte[] GetBytes<T>(T value) where T : unmanaged
         {
-            var bytes = new byte[Marshal.SizeOf<T>()];
-            // The buffer is pinned so the garbage collector cannot move it while the value is
-            // written through its raw address. The finally block always releases the handle, even
-            // if the write throws.
-            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-            try
-            {
-                Marshal.StructureToPtr(value, handle.AddrOfPinnedObject(), false);
-            }
-            finally
-            {
-                handle.Free();
-            }
+            var bytes = new byte[Unsafe.SizeOf<T>()];
+            // 按值在内存中的布局写入，与一维数组的整块复制一致
+            MemoryMarshal.Write(bytes, in value);
             return bytes;
         }
 
@@ -1470,23 +1463,13 @@ namespace ValdaDor.ArrayUtils
         /// <returns>转换后的值</returns>
         private static T FromBytes<T>(byte[] bytes) where T : unmanaged
         {
-            int size = Marshal.SizeOf<T>();
+            int size = Unsafe.SizeOf<T>();
             if (bytes.Length != size)
             {
                 throw new ArgumentException($"字节数组长度({bytes.Length})与类型大小({size})不匹配");
             }
 
-            // The array stays pinned only while the value is read. The handle is freed on every
-            // exit path.
-            GCHandle handle = GCHandle.Alloc(bytes, GCHandleType.Pinned);
-            try
-            {
-                return Marshal.PtrToStructure<T>(handle.AddrOfPinnedObject());
-            }
-            finally
-            {
-                handle.Free();
-            }
+            return MemoryMarshal.Read<T>(bytes);
         }
         #endregion
     }

@@ -5,6 +5,12 @@ namespace ValdaDor.ArrayUtils.Tests
 {
     public class ConversionTests
     {
+        private struct Pair
+        {
+            public int X;
+            public int Y;
+        }
+
         [Fact]
         public void ConvertKeepsTheShape()
         {
@@ -26,6 +32,15 @@ namespace ValdaDor.ArrayUtils.Tests
             var linear = ArrayUtils.ToBytes<int>(new[] { 1, 2 });
             Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 }, linear);
             Assert.Equal(new[] { 1, 2 }, Assert.IsType<int[]>(ArrayUtils.FromBytes<int>(linear, 2)));
+
+            var pairs = new[] { new Pair { X = 1, Y = 2 } };
+            var pairBytes = ArrayUtils.ToBytes<Pair>(pairs);
+            Assert.Equal(new byte[] { 1, 0, 0, 0, 2, 0, 0, 0 }, pairBytes);
+            Assert.Equal(pairs, Assert.IsType<Pair[]>(ArrayUtils.FromBytes<Pair>(pairBytes, 1)));
+
+            var chars = ArrayUtils.ToBytes<char>(new[] { 'A', 'B' });
+            Assert.Equal(new byte[] { 65, 0, 66, 0 }, chars);
+            Assert.Equal(new[,] { { 'A' }, { 'B' } }, Assert.IsType<char[,]>(ArrayUtils.FromBytes<char>(chars, 2, 1)));
         }
 
         [Fact]
